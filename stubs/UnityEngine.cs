@@ -108,11 +108,12 @@ namespace UnityEngine
 
         internal GameObject Clone(Transform parent)
         {
+            // The copy keeps its local position under the copied parent.
             Transform transform = (Transform)this.transform.Copy();
             transform.children = new List<Transform>();
-            transform.parent = null;
+            transform.parent = parent;
+            parent?.children.Add(transform);
             GameObject copy = new GameObject(name, true, transform) { tag = tag, active = active };
-            transform.SetParent(parent);
             foreach (Component component in components.Skip(1))
             {
                 Component clone = (Component)component.Copy();
