@@ -88,6 +88,7 @@ namespace UnityEngine
             List<Object> doomed = destroyQueue.ToList();
             destroyQueue.Clear();
             doomed.ForEach(Remove);
+            Forget();
         }
 
         static List<MonoBehaviour> Running(bool started)
@@ -151,6 +152,11 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
             }
             target.destroyed = true;
+        }
+
+        /// <summary>Drops the destroyed scripts and their coroutines, once after each batch of removals.</summary>
+        static void Forget()
+        {
             scripts.RemoveAll(s => s.destroyed);
             routines.RemoveAll(r => r.owner.destroyed);
         }
@@ -159,6 +165,7 @@ namespace UnityEngine
         static void LoadScene()
         {
             objects.Where(o => o.transform.parent == null && !o.kept).ToList().ForEach(Remove);
+            Forget();
             sceneName = pendingScene;
             pendingScene = null;
             Scenes.Build(sceneName);
