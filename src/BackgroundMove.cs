@@ -22,11 +22,15 @@ public class BackgroundMove : MonoBehaviour
         // frame rate.
         transform.Translate(new Vector2(width / 1000f, -height / 1000f));
 
-        // Once past 1.5 sizes it jumps back by (row-1) widths and up by (col-1) heights to loop
-        // the tiling.
-        if (transform.position.x > (width * 1.5f) || transform.position.y < -(height * 1.5f))
+        // Once past 1.5 sizes on an axis it jumps back across the grid on that axis alone: row
+        // widths left, or col heights up, to loop the tiling.
+        if (transform.position.x > (width * 1.5f))
         {
-            transform.position = new Vector2(transform.position.x + -1*(row-1) * width, transform.position.y + (col-1) * height);
+            transform.position = new Vector2(transform.position.x + -1*row * width, transform.position.y);
+        }
+        if (transform.position.y < -(height * 1.5f))
+        {
+            transform.position = new Vector2(transform.position.x, transform.position.y + col * height);
         }
     }
 }

@@ -238,8 +238,10 @@ public class GameTests
         Assert.Equal(10, copies[0].position.x);
         Assert.Equal(0, copies[1].position.x);
         PlayerLoop.Run(10.1f);
-        Assert.True(copies[0].position.x < 0);
+        Assert.Equal("(-14.95, -5.05, 0.00)", copies[0].position.ToString());
         Assert.True(copies[1].position.x > 5);
+        PlayerLoop.Run(20f);
+        Assert.Equal("(-4.95, 14.95, 0.00)", copies[0].position.ToString());
     }
 
     [Fact]
