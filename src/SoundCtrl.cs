@@ -237,6 +237,11 @@ public class SoundCtrl : MonoBehaviour
     {
         // The delay is in scaled time, so it stretches or shrinks with Time.timeScale.
         yield return new WaitForSeconds(delay);
+        // A source stopped during the delay is already destroyed, so it is not played.
+        if (!audioSources.Contains(audioSource))
+        {
+            yield break;
+        }
         audioSource.Play();
         yield return new WaitForSeconds(audioSource.clip.length);
         audioSources.Remove(audioSource);
