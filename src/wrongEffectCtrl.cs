@@ -31,8 +31,6 @@ public class wrongEffectCtrl : MonoBehaviour
             {
                 Destroy(gameObject);
             }
-            float suddenChangeTimePercentage = this.suddenChangeTimePercentage;
-            float scaleChangePercentageInitial = this.scaleChangePercentageInitial;
             Vector2 scaleChange;
             // Example with maxTimer 1: by 0.9 s scale has lost 30%; over the last 0.1 s it loses
             // the other 70%, reaching zero at 1 s.
