@@ -22,7 +22,7 @@ public class BackgroundCtrl : MonoBehaviour {
         int col_index = 0;
         for (int i=0; i< loop_max_times; i++)
         {
-            GameObject bg = Instantiate(movingBackground, new Vector2(width * (1-row_index), height * col_index), Quaternion.Euler(0, 0, 0)) as GameObject;
+            GameObject bg = Instantiate(movingBackground, new Vector2(width * (1-row_index), height * col_index), Quaternion.Euler(0, 0, 0));
             // Each copy gets the grid size so it can jump back across the whole grid when it
             // drifts off screen.
             bg.GetComponent<BackgroundMove>().row = row;

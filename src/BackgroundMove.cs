@@ -26,7 +26,7 @@ public class BackgroundMove : MonoBehaviour
         // widths left, or col heights up, to loop the tiling.
         if (transform.position.x > (width * 1.5f))
         {
-            transform.position = new Vector2(transform.position.x + -1*row * width, transform.position.y);
+            transform.position = new Vector2(transform.position.x - row * width, transform.position.y);
         }
         if (transform.position.y < -(height * 1.5f))
         {

@@ -123,7 +123,7 @@ public class HighScoreCtrl : MonoBehaviour
         
         for (int i = 1; i <= 5; i++)
         {
-            GameObject row = Instantiate(rowPrefab, parentObject.transform.position + new Vector3(0, 200 - ((85) * (i - 1)), 0), rowPrefab.transform.rotation, parentObject.transform);
+            GameObject row = Instantiate(rowPrefab, parentObject.transform.position + new Vector3(0, 200 - 85 * (i - 1), 0), rowPrefab.transform.rotation, parentObject.transform);
             // Fields of the new row are found by name and then renamed, so the next Find only
             // picks the next unrenamed row.
             GameObject score = GameObject.Find("Score");
