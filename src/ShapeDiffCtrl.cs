@@ -27,7 +27,7 @@ public class ShapeDiffCtrl : MonoBehaviour {
     float countdown = 0;
     private float lifeRegenTimer = 0;
 
-    private string name = "";
+    private string highScoreName = "";
 
     GameObject emptyLifeAlert;
     GameObject wrongChoiceAlert;
@@ -300,16 +300,16 @@ public class ShapeDiffCtrl : MonoBehaviour {
             choosenSprites[i] = allSprites[dispensersPos[randomChoosenDispenserIndex]];
 
             //Check all numDispenser have minSameSpriteDispenser or more
-            bool oneNotSatisfy = true;
+            bool allSatisfy = true;
             foreach (int count in dispenserCounters)
             {
                 if (count < minSameSpriteDispenser)
                 {
-                    oneNotSatisfy = false;
+                    allSatisfy = false;
                 }
             }
 
-            if (oneNotSatisfy)
+            if (allSatisfy)
             {
                 minSameSpriteDispenser++;
             }
@@ -636,7 +636,7 @@ public class ShapeDiffCtrl : MonoBehaviour {
 
     private void SaveHighScore()
     {
-        List<int> arrHighScore = highScoreCtrl.saveNewHighScore(score, name);
+        List<int> arrHighScore = highScoreCtrl.saveNewHighScore(score, highScoreName);
         int highScore = arrHighScore[0];
         bestScoreText.GetComponent<Text>().text = "" + highScore;
         // The glow shows only when this score is now at the top, moved 22 units left for each
@@ -662,7 +662,7 @@ public class ShapeDiffCtrl : MonoBehaviour {
     {
         string text = inputNameText.GetComponent<Text>().text;
         Debug.Log("Insert new name: " + text);
-        name = text;
+        highScoreName = text;
     }
 
     /// <summary>
