@@ -7,7 +7,7 @@ using Xunit;
 // The engine stand-in's state is static, so the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, played through the scenes as the host plays them.</summary>
+/// <summary>One test for each thing the game does, played through the scenes as the host plays them.</summary>
 public class GameTests
 {
     internal static ShapeDiffCtrl Game => Camera.main.GetComponent<ShapeDiffCtrl>();

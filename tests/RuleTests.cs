@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameTests;
 
-/// <summary>The rules and branches the jobs rest on, where no job test takes that path.</summary>
+/// <summary>The rules and branches the game rests on, where no test in GameTests takes that path.</summary>
 public class RuleTests
 {
     [Fact]
